@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public abstract class Simpleton<T> : MonoBehaviour where T: MonoBehaviour
+{
+    private static T instance;
+
+    public static T Instance
+    {
+        get
+        {
+            if (Simpleton<T>.instance == null)
+            {
+                // Found lazily on first access and cached; stays null if no such object exists.
+                Simpleton<T>.instance = GameObject.FindObjectOfType<T>();
+            }
+            return instance;
+        }
+    }
+}
