@@ -24,7 +24,7 @@ namespace UnityEngine
         static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static long order;
 
-        public static bool QuitRequested { get; internal set; }
+        public static bool QuitRequested;
 
         public static void Press(KeyCode key)
         {

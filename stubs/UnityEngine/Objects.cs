@@ -7,8 +7,15 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
         internal bool destroyed;
+        string objectName;
+
+        // A component goes by its object's name.
+        public string name
+        {
+            get { return this is Component c ? c.gameObject.name : objectName; }
+            set { objectName = value; }
+        }
 
         // A destroyed object compares equal to null, as the scripts expect.
         public static bool operator ==(Object a, Object b)
