@@ -11,13 +11,13 @@ using UnityEngine.UI;
 public static class Scenes
 {
     // "" for the ring worm, "fire" for its gun, "worm2" for WormController2.
-    public static string WormMode = "";
+    static string wormMode = "";
     static bool listening;
     static Transform prefabs;
 
     public static void Load(string scene, string wormMode = "")
     {
-        WormMode = wormMode;
+        Scenes.wormMode = wormMode;
         if (!listening)
         {
             SceneManager.sceneLoaded += Build;
@@ -111,7 +111,7 @@ public static class Scenes
         Make("EnemiesSpawner", 0, 0).AddComponent<EnemiesSpawner>();
 
         var wormObject = Make("Worm", 0, 0);
-        dynamic worm = WormMode == "worm2" ? wormObject.AddComponent<WormController2>() : wormObject.AddComponent<WormController>();
+        dynamic worm = wormMode == "worm2" ? wormObject.AddComponent<WormController2>() : wormObject.AddComponent<WormController>();
         worm.Head1Prefab = Art("Head", prefabs, 0.5f);
         worm.Head2Prefab = Art("AngryHead", prefabs, 0.5f);
         worm.RingPrefab = Body("Ring", "Worm", 0.15f, 0, 3);
@@ -122,9 +122,9 @@ public static class Scenes
         worm.MinWaveHeight = 0.1f;
         worm.MaxWaveForce = 600;
         worm.TimeToPassAllRings = 3;
-        if (WormMode != "worm2")
+        if (wormMode != "worm2")
         {
-            worm.GameMode = WormMode == "fire" ? WormController.Mode.Fire : WormController.Mode.Wave;
+            worm.GameMode = wormMode == "fire" ? WormController.Mode.Fire : WormController.Mode.Wave;
             worm.SelectedWormTexture = new Sprite("SelectedRing", 0.3f, 0.3f);
             worm.FireWormPrefab = Art("Gun", prefabs, 0.5f);
             worm.ProjectilePrefab = Body("Projectile", "Projectile", 0.1f, 0, 0);

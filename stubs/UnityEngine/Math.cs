@@ -111,9 +111,9 @@ namespace UnityEngine
 
         public static Vector3 operator *(Quaternion rotation, Vector3 point)
         {
-            var radians = rotation.angle * Mathf.PI / 180;
-            var cos = Mathf.Cos(radians);
-            var sin = Mathf.Sin(radians);
+            var radians = rotation.angle * Math.PI / 180;
+            var cos = (float)Math.Cos(radians);
+            var sin = (float)Math.Sin(radians);
             return new Vector3(point.x * cos - point.y * sin, point.x * sin + point.y * cos, point.z);
         }
     }
@@ -125,11 +125,6 @@ namespace UnityEngine
         public static float Sin(float f)
         {
             return (float)Math.Sin(f);
-        }
-
-        public static float Cos(float f)
-        {
-            return (float)Math.Cos(f);
         }
 
         public static float Abs(float f)
