@@ -42,7 +42,12 @@ public class MusicPlayer : MonoBehaviour
 
     private void PlayMusic()
     {
-        if (music.Length > 1)
+        // A track already playing stays; only its volume changes.
+        if (music[randStart].isPlaying)
+        {
+            rand = randStart;
+        }
+        else if (music.Length > 1)
         {
             rand = UnityEngine.Random.Range(0, music.Length);
         }

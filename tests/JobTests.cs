@@ -83,6 +83,13 @@ public class JobTests
         Play.Wait(0.02f);
         Assert.Equal("On", PlayerPrefs.GetString("Music"));
         Assert.Equal(0.3f, playing.volume);
+        for (int i = 0; i < 6; i++)
+        {
+            // A toggle while a track plays keeps that one track and sets its volume.
+            Program.Call("MusicPlayer.PlayControl");
+            Play.Wait(0.02f);
+            Assert.Equal(PlayerPrefs.GetString("Music") == "On" ? 0.3f : 0f, Assert.Single(tracks, t => t.isPlaying).volume);
+        }
         var started = Play.Sounds("Track1") + Play.Sounds("Track2");
         Play.Wait(3.5f);
         Assert.True(Play.Sounds("Track1") + Play.Sounds("Track2") > started);
