@@ -54,12 +54,12 @@ public class WaveController : MonoBehaviour
             return;
         }
         // Fills a half sine: WaveLength 10 peaks at MaxHeight on point 5.
-        float a = Mathf.PI / WaveLength;
-        float aa = 0;
+        float step = Mathf.PI / WaveLength;
+        float angle = 0;
         for (int i = 0; i < WaveLength; i++)
         {
-            wave[i] = Mathf.Sin(aa) * MaxHeight;
-            aa += a;
+            wave[i] = Mathf.Sin(angle) * MaxHeight;
+            angle += step;
         }
     }
 
@@ -74,8 +74,8 @@ public class WaveController : MonoBehaviour
             // 10, the last point keeps at most sin(18°) ≈ 0.31 of MaxHeight.
             if (i > TotalPoints - WaveLength / 2)
             {
-                float a = Mathf.Sin((i - TotalPoints - WaveLength) * Mathf.PI / WaveLength) * MaxHeight;
-                wave[i] = Mathf.Min(wave[i], a);
+                float cap = Mathf.Sin((i - TotalPoints - WaveLength) * Mathf.PI / WaveLength) * MaxHeight;
+                wave[i] = Mathf.Min(wave[i], cap);
             }
         }
 

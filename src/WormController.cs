@@ -64,10 +64,10 @@ public class WormController : Simpleton<WormController>
 
     void SpawnHeadAndTail()
     {
-        var meinRing = Camera.main.ViewportToWorldPoint(new Vector3(0.05f, 0.1f, 10));
+        var tailStart = Camera.main.ViewportToWorldPoint(new Vector3(0.05f, 0.1f, 10));
 
 
-        tail = Instantiate(TailPrefab, meinRing, transform.rotation, transform);
+        tail = Instantiate(TailPrefab, tailStart, transform.rotation, transform);
         tail.GetComponent<SpriteRenderer>().sortingOrder = -1;
         // headPosition is set once here; later code uses its height as a fixed reference.
         headPosition = rings[rings.Length - 1].transform.position + Vector3.up * 0.7f + Vector3.right * (RingsDistnace + 1);
@@ -92,8 +92,8 @@ public class WormController : Simpleton<WormController>
         for (int i = 0; i < NumRings; i++)
         {
             // With RingsDistnace 0.7 and 10 rings, rings span viewport x from 0.13 to 0.76.
-            var meinRing = Camera.main.ViewportToWorldPoint(new Vector3(0.06f + RingsDistnace * (i + 1) / NumRings, 0.1f, 10));
-            rings[i] = Instantiate(RingPrefab, meinRing, transform.rotation, transform);
+            var ringStart = Camera.main.ViewportToWorldPoint(new Vector3(0.06f + RingsDistnace * (i + 1) / NumRings, 0.1f, 10));
+            rings[i] = Instantiate(RingPrefab, ringStart, transform.rotation, transform);
             rings[i].GetComponent<SpriteRenderer>().sortingOrder = i;
             wormParts.Add(rings[i].GetComponent<Rigidbody2D>());
         }
@@ -128,28 +128,28 @@ public class WormController : Simpleton<WormController>
 
         // Pulls the first ring toward the tail's height and the last toward two units below the
         // head's start height.
-        float xD1 = (tail.transform.position.y - wormParts[0].transform.position.y);
-        wormParts[0].AddForce(new Vector2(0, xD1 * Time.deltaTime * WaveSpeed * 2));
+        float tailDiff = (tail.transform.position.y - wormParts[0].transform.position.y);
+        wormParts[0].AddForce(new Vector2(0, tailDiff * Time.deltaTime * WaveSpeed * 2));
 
-        float xD2 = (headPosition.y - 2 - wormParts[wormParts.Count - 1].transform.position.y);
-        wormParts[wormParts.Count - 1].AddForce(new Vector2(0, xD2 * Time.deltaTime * WaveSpeed * 2));
+        float headDiff = (headPosition.y - 2 - wormParts[wormParts.Count - 1].transform.position.y);
+        wormParts[wormParts.Count - 1].AddForce(new Vector2(0, headDiff * Time.deltaTime * WaveSpeed * 2));
 
-        float baseLen = 0;
+        float sumDiffs = 0;
 
         // Pulls neighbours together with equal and opposite forces; the previous ring's vertical
         // speed also pushes the next one, which carries motion toward the head.
         for (int i = 1; i < wormParts.Count; i++)
         {
-            var xD = (wormParts[i - 1].transform.position.y - wormParts[i].transform.position.y);
-            baseLen += Mathf.Abs(xD);
-            wormParts[i - 1].AddForce(new Vector2(0, -xD * Time.deltaTime * WaveSpeed));
-            wormParts[i].AddForce(new Vector2(0, xD * Time.deltaTime * WaveSpeed + wormParts[i - 1].velocity.y * WaveForwardInflunceSpeed));
+            var diff = (wormParts[i - 1].transform.position.y - wormParts[i].transform.position.y);
+            sumDiffs += Mathf.Abs(diff);
+            wormParts[i - 1].AddForce(new Vector2(0, -diff * Time.deltaTime * WaveSpeed));
+            wormParts[i].AddForce(new Vector2(0, diff * Time.deltaTime * WaveSpeed + wormParts[i - 1].velocity.y * WaveForwardInflunceSpeed));
         }
         // Rings are respaced in x from the first one each frame; spacing shrinks as height
-        // differences grow: baseLen 4 over 10 rings gives 0.32.
+        // differences grow: sumDiffs 4 over 10 rings gives 0.32.
         for (int i = 0; i < wormParts.Count; i++)
         {
-            wormParts[i].position = new Vector2(wormParts[0].position.x + (0.36f - baseLen / wormParts.Count * 0.1f) * i, wormParts[i].position.y);
+            wormParts[i].position = new Vector2(wormParts[0].position.x + (0.36f - sumDiffs / wormParts.Count * 0.1f) * i, wormParts[i].position.y);
         }
 
         // The head follows the last ring in x but keeps a fixed height.

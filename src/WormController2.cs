@@ -98,11 +98,11 @@ public class WormController2 : Simpleton<WormController>
 			}
 		}
 
-		var headDiff = tail.transform.position.y - WormParts[0].transform.position.y;
-		WormParts[0].AddForce(new Vector2(0, headDiff * Time.deltaTime * WaveSpeed * 2));
+		var tailDiff = tail.transform.position.y - WormParts[0].transform.position.y;
+		WormParts[0].AddForce(new Vector2(0, tailDiff * Time.deltaTime * WaveSpeed * 2));
 
-		var tailDiff = headPosition.y - 2 - WormParts[WormParts.Count - 1].transform.position.y;
-		WormParts[WormParts.Count - 1].AddForce(new Vector2(0, tailDiff * Time.deltaTime * WaveSpeed * 2));
+		var headDiff = headPosition.y - 2 - WormParts[WormParts.Count - 1].transform.position.y;
+		WormParts[WormParts.Count - 1].AddForce(new Vector2(0, headDiff * Time.deltaTime * WaveSpeed * 2));
 
 		var sumDiffs = 0f;
 		for (int i = 1; i < WormParts.Count; i++)
