@@ -63,7 +63,7 @@ public class LevelManager : Simpleton<LevelManager>
 
     void DropPowerup()
     {
-        var newHeart = Instantiate(PowerupPrefab, Camera.main.ViewportToWorldPoint(new Vector3(UnityEngine.Random.Range(0.1f, 0.7f), 1.1f, 10)), transform.rotation);
+        Instantiate(PowerupPrefab, Camera.main.ViewportToWorldPoint(new Vector3(UnityEngine.Random.Range(0.1f, 0.7f), 1.1f, 10)), transform.rotation);
     }
 
     public void LoseHeart()
@@ -111,7 +111,7 @@ public class LevelManager : Simpleton<LevelManager>
         }
         levelCompleteWasCalled = true;
         // Levels loop: with 3 levels, index 2 advances to 0.
-        PlayerPrefs.SetInt("CurrentLevel", (PlayerPrefs.GetInt("CurrentLevel") + 1) % LevelManager.Instance.Levels.Count);
+        PlayerPrefs.SetInt("CurrentLevel", (PlayerPrefs.GetInt("CurrentLevel") + 1) % Levels.Count);
         LevelCompletePanel.SetActive(true);
         AudioSource.PlayClipAtPoint(LevelCompleteSound, transform.position);
         // The 2 s delay leaves the panel and sound up before Main reloads.

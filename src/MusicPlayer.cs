@@ -49,7 +49,7 @@ public class MusicPlayer : MonoBehaviour
         }
         else if (music.Length > 1)
         {
-            rand = UnityEngine.Random.Range(0, music.Length);
+            rand = Random.Range(0, music.Length);
         }
         else
         {

@@ -8,10 +8,10 @@ public abstract class Simpleton<T> : MonoBehaviour where T: MonoBehaviour
     {
         get
         {
-            if (Simpleton<T>.instance == null)
+            if (instance == null)
             {
                 // Found lazily on first access and cached; stays null if no such object exists.
-                Simpleton<T>.instance = GameObject.FindObjectOfType<T>();
+                instance = GameObject.FindObjectOfType<T>();
             }
             return instance;
         }
